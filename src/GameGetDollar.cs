@@ -16,7 +16,7 @@ public class GameGetDollar : MonoBehaviour
     private Transform redeem;
     private Transform dollar_icon;
     /// <summary>
-    /// Never set, so OnEnable moves the icon to the origin.
+    /// The icon's place on the panel, where OnEnable puts it back.
     /// </summary>
     private Vector2 start_pos;
     private Vector2 pos;
@@ -34,6 +34,7 @@ public class GameGetDollar : MonoBehaviour
         dollar_icon = transform.Find("dollar_bar/icon");
         // The icon's home spot in the bar, where it flies back to once the reward is claimed.
         pos = dollar_icon.position;
+        start_pos = transform.Find("bg/Image").position;
         bg.localScale = Vector2.zero;
         bg.DOScale(new Vector2(1f, 1f), 0.3f).OnComplete(() => {
             dollar_icon.position = transform.Find("bg/Image").position;

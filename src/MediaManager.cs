@@ -99,8 +99,10 @@ public class MediaManager : MonoBehaviour
     /// </summary>
     public void PlayLaserAudio()
     {
-        // Unlike the other effects this plays even when sound effects are turned off.
-        laser_audio.Play();
+        if (GameOptionState.isAudio)
+        {
+            laser_audio.Play();
+        }
     }
 
     /// <summary>

@@ -74,9 +74,9 @@ public class SDKManager : MonoBehaviourBase {
     {
         if (isBanner)
         {
-            // Only the flag is reset, so the next ShowBanner requests a banner again.
+            // The flag is reset, so the next ShowBanner requests a banner again.
             isBanner = false;
- 
+            CSharpToJava("CloseBanner");
         }
     }
 
@@ -135,6 +135,11 @@ public class SDKManager : MonoBehaviourBase {
     {
         UIManager.instance.ad_loading.SetActive(false);
         video_success = null;
+        if (failed_success != null)
+        {
+            failed_success();
+            failed_success = null;
+        }
     }
 
     /// <summary>

@@ -1,0 +1,8 @@
+/// <summary>
+/// The language the words table is read in.
+/// </summary>
+public enum Language
+{
+    en,
+    ch
+}
