@@ -103,7 +103,7 @@ public static class Player
         new GameObject("ObjectPool").AddComponent<ObjectPool>();
         GameObject ui = new GameObject("UI");
         ui.transform.Find("ShopPanel/item_bar").GetComponent<RectTransform>().sizeDelta = new Vector2(900, 0);
-        foreach (string panel in new[] { "ShopPanel", "GetItemPanel", "GameGetDollar", "GetDollarPanel", "EndPanel", "FailedPanel", "ad_loading", "GamePanel/shoot_teach", "GamePanel/finish_anim" })
+        foreach (string panel in new[] { "ShopPanel", "ShopPanel/item_bar/panel_2", "GetItemPanel", "GameGetDollar", "GetDollarPanel", "EndPanel", "FailedPanel", "ad_loading", "GamePanel/shoot_teach", "GamePanel/finish_anim" })
             ui.transform.Find(panel).gameObject.SetActive(false);
         ui.transform.Find("ShopPanel").gameObject.AddComponent<ShopPanel>();
         ui.transform.Find("GetItemPanel").gameObject.AddComponent<GetItemPanel>();

@@ -30,8 +30,6 @@ public class UIManager : UIBase
     private Text end_coin_text;
     private GetItemPanel get_item_panel;
     private bool isGetItemInit;
-    private Button next_btn;
-    private Button retry_btn;
 
     void Awake()
     {
@@ -61,8 +59,6 @@ public class UIManager : UIBase
         ShowCoin();
         ShowGameCoin(0);
         ResetWorldPos();
-        BindButton(ref next_btn, end_panel, "next", null, ResetGame);
-        BindButton(ref retry_btn, failed_panel, "retry", null, ResetGame);
     }
 
     public void ShowCoin()

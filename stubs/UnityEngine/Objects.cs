@@ -251,8 +251,6 @@ namespace UnityEngine
             set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
         }
 
-        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-
         public Quaternion rotation { get { return new Quaternion { eulerAngles = eulerAngles }; } set { eulerAngles = value.eulerAngles; } }
 
         public Vector3 forward
