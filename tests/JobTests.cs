@@ -80,6 +80,7 @@ public class JobTests
         World.Game();
         World.ToCoinStage();
         Assert.Equal(4, GameManager.instance.part);
+        Assert.Equal(90, Player.Node("Game/Player").position.x);
         World.Coins(14);
         Assert.Equal(GameState.gaming, GameManager.instance.GetGameState());
         World.Coins(1);

@@ -38,7 +38,7 @@ namespace Stubs
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static List<Action> nextFrame = new List<Action>();
         internal static string pendingScene;
-        public static int frame { get; private set; }
+        static int frame;
 
         internal static bool mouseDown, mouseUp, mouseHeld, onUi;
         internal static Vector3 mousePosition;
