@@ -83,19 +83,22 @@ namespace DG.Tweening
             }
         }
 
+        internal static Tweener Add(Object target, float duration, Action begin, Action<float> apply)
+        {
+            Tweener t = new Tweener { target = target, duration = duration, begin = begin, apply = apply };
+            tweens.Add(t);
+            return t;
+        }
+
         internal static Tweener To(Object target, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration, bool x = true, bool y = true, bool z = true)
         {
             Vector3 from = Vector3.zero;
-            Tweener t = new Tweener { target = target, duration = duration };
-            t.begin = () => from = get();
-            t.apply = k =>
+            return Add(target, duration, () => from = get(), k =>
             {
                 Vector3 now = get();
                 Vector3 v = from + (end - from) * k;
                 set(new Vector3(x ? v.x : now.x, y ? v.y : now.y, z ? v.z : now.z));
-            };
-            tweens.Add(t);
-            return t;
+            });
         }
 
         /// <summary>Drops the target's tweens without completing them.</summary>
@@ -176,10 +179,8 @@ namespace DG.Tweening
         public static Tweener DOColor(this Material m, Color end, float duration)
         {
             Color from = m.color;
-            Tweener t = DOTween.To(m, () => Vector3.zero, v => { }, Vector3.zero, duration);
-            t.begin = () => from = m.color;
-            t.apply = k => m.color = new Color(from.r + (end.r - from.r) * k, from.g + (end.g - from.g) * k, from.b + (end.b - from.b) * k, from.a + (end.a - from.a) * k);
-            return t;
+            return DOTween.Add(m, duration, () => from = m.color,
+                k => m.color = new Color(from.r + (end.r - from.r) * k, from.g + (end.g - from.g) * k, from.b + (end.b - from.b) * k, from.a + (end.a - from.a) * k));
         }
 
         public static int DOKill(this Transform t, bool complete = false)

@@ -268,7 +268,7 @@ namespace Stubs
         }
 
         /// <summary>Starts afresh: an empty world, no registrations, game time 0, a seeded random.</summary>
-        public static void Reset(int seed = 1)
+        public static void Reset()
         {
             roots.Clear();
             behaviours.Clear();
@@ -285,7 +285,7 @@ namespace Stubs
             Time.timeScale = 1;
             mouseDown = mouseUp = mouseHeld = onUi = pressPending = releasePending = false;
             guiLabel = pendingGui = null;
-            UnityEngine.Random.random = new System.Random(seed);
+            UnityEngine.Random.random = new System.Random(1);
             Resources.cache.Clear();
             PlayerPrefs.Forget();
             DG.Tweening.DOTween.tweens.Clear();

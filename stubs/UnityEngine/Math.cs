@@ -25,11 +25,6 @@ namespace UnityEngine
         {
             return new Vector3(v.x, v.y, 0);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ")";
-        }
     }
 
     public struct Vector3
@@ -89,11 +84,6 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v)
         {
             return new Vector2(v.x, v.y);
-        }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("0.##") + ", " + y.ToString("0.##") + ", " + z.ToString("0.##") + ")";
         }
     }
 
