@@ -57,7 +57,11 @@ public static class Player
                 go.tag = "bullet";
                 go.AddComponent<Bullet>();
             });
-        Engine.RegisterPrefab("item/coin/coin", go => Pickup(go, "coin"));
+        Engine.RegisterPrefab("item/coin/coin", go =>
+        {
+            Pickup(go, "coin");
+            go.AddComponent<CoinSelfRotate>();
+        });
         Engine.RegisterPrefab("Prefabs/dollar", go => Pickup(go, "dollar"));
         for (int i = 1; i < 9; i++)
         {
@@ -165,7 +169,10 @@ public static class Player
                 Transform bullet = Node("Game/bullets")?.Cast<Transform>().FirstOrDefault(b => b.gameObject.activeSelf);
                 if (bullet == null)
                     return "no bullet in flight";
-                bullet.SendMessage("OnTriggerEnter", Touchable(w[1], bullet.position));
+                Collider touched = Touchable(w[1], bullet.position);
+                // A frame first, so the new object has started before the touch, as a placed one has.
+                Engine.Frame();
+                bullet.SendMessage("OnTriggerEnter", touched);
                 return "";
             case "put":
                 Transform laser = Node("Game/Player/Line");
@@ -197,13 +204,13 @@ public static class Player
         return "unknown command " + w[0];
     }
 
-    /// <summary>A new object with this tag and a collider, at the given place.</summary>
+    /// <summary>A new object with this tag and a collider, at the given place; a coin is made from the coin prefab.</summary>
     static Collider Touchable(string tag, Vector3 position)
     {
-        GameObject go = new GameObject(tag);
+        GameObject go = tag == "coin" ? GameObject.Instantiate(Resources.Load("item/coin/coin") as GameObject) : new GameObject(tag);
         go.tag = tag;
         go.transform.position = position;
-        return tag == "barrier" ? (Collider)go.AddComponent<MeshCollider>() : go.AddComponent<BoxCollider>();
+        return tag == "barrier" ? (Collider)go.AddComponent<MeshCollider>() : go.GetComponent<BoxCollider>();
     }
 
     static string Look(Transform node, string path)

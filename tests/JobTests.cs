@@ -119,11 +119,15 @@ public class JobTests
         Assert.Equal("inactive", World.Look("Game/GameSceneObj/ground2/Workbench_1"));
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<BoxCollider>().Count(c => c.tag == "coin"));
         Transform barrier = Player.Node("Game/GameSceneObj/ground1/Barrier").Cast<Transform>().Single();
-        float angle = barrier.eulerAngles.y;
+        Transform placed = UnityEngine.Object.FindObjectsOfType<CoinSelfRotate>().First().transform;
+        float angle = barrier.eulerAngles.y, spin = placed.eulerAngles.y;
         World.Play("wait 1");
         Assert.Equal(angle + 60, barrier.eulerAngles.y, 1);
+        Assert.Equal(spin + 200, placed.eulerAngles.y, 1);
 
-        World.Play("tap", "wait 1", "tap", "hit coin", "tap", "hit dollar", "wait 1");
+        World.Play("tap", "wait 1", "tap", "hit coin", "tap");
+        Assert.Equal(1200, UnityEngine.Object.FindObjectsOfType<CoinSelfRotate>().Single(c => c.transform.parent == null).speed);
+        World.Play("hit dollar", "wait 1");
         Assert.Equal("active text=1", World.Look("UI/GamePanel/game_coin/Text"));
         Assert.Matches(@"text=\$0\.(0[5-9]|1)", World.Look("UI/GamePanel/dollar/Text"));
 
@@ -140,10 +144,12 @@ public class JobTests
         Assert.Equal("active", World.Look("Game/Player/Line"));
         Assert.Equal("active size=1", World.Look("UI/GamePanel/power_progress"));
         World.Play("put coin", "put barrier", "wait 0.2");
+        CoinSelfRotate coin = UnityEngine.Object.FindObjectsOfType<CoinSelfRotate>().Single();
         Assert.Equal("active text=1", World.Look("UI/GamePanel/game_coin/Text"));
         Collider cleared = UnityEngine.Object.FindObjectsOfType<MeshCollider>().Single();
         Assert.False(cleared.enabled);
         World.Play("wait 3");
+        Assert.Equal(1200, coin.speed);
         Assert.True(cleared == null);
         Assert.Equal("inactive", World.Look("Game/Player/Line"));
         Assert.Equal("active size=0", World.Look("UI/GamePanel/power_progress"));
