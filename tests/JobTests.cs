@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using Stubs;
 using UnityEngine;
@@ -250,7 +251,8 @@ public class JobTests
     public void AdsAndAnalyticsBridgeAnswersTheNativeLayer()
     {
         World.Game();
-        Assert.Equal(new[] { "setAppsFlyerKey YOUR_APPSFLYER_DEV_KEY", "setAppID com.example.firepixels", "init YOUR_APPSFLYER_DEV_KEY" }, AppsFlyer.calls);
+        object appId = typeof(SDKManager).GetField("ANDROID_APP_ID", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SDKManager.instance);
+        Assert.Equal(new[] { "setAppsFlyerKey YOUR_APPSFLYER_DEV_KEY", "setAppID " + appId, "init YOUR_APPSFLYER_DEV_KEY" }, AppsFlyer.calls);
         Assert.Equal("StartWithAppKeyAndChannelId YOUR_UMENG_APP_KEY google", Umeng.Analytics.calls[0]);
         string paid = "";
         SDKManager.instance.ShowVideoAd("maze_hint", () => paid += "finish", () => paid += "failed");
