@@ -46,8 +46,8 @@ public class GameGetDollar : MonoBehaviour
     private void Update()
     {
         // 604800 is seven days in seconds. For example diff 90061 shows 25:01:01; hours are not
-        // capped at 24. When time has run out, diff is negative and the text shows minus signs.
-        int diff = 604800 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time);
+        // capped at 24. When time has run out, diff stays at 0 and the text shows 0:00:00.
+        int diff = Mathf.Max(0, 604800 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time));
         int hour = diff / 3600;
         int min = (diff - hour * 3600) / 60;
         diff = diff % 60;
@@ -106,7 +106,7 @@ public class GameGetDollar : MonoBehaviour
     {
         dollar_1.text = "$" + GameManager.instance.dollar;
         dollar_2.text = "$" + PlayerInfo.dollar;
-        int diff = 604800 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time);
+        int diff = Mathf.Max(0, 604800 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time));
         int hour = diff / 3600;
         int min = (diff - hour * 3600) / 60;
         diff = diff % 60;

@@ -73,7 +73,7 @@ public class GetItemPanel : MonoBehaviour {
     {
         // Each 3 s linear turn of -720 degrees restarts itself when it completes, so the light
         // spins until its tweens are killed.
-        item_light.transform.DORotate(new Vector3(0, 0, -720), 3,RotateMode.Fast).SetEase(Ease.Linear).OnComplete(()=> {
+        item_light.transform.DORotate(new Vector3(0, 0, -720), 3,RotateMode.FastBeyond360).SetEase(Ease.Linear).OnComplete(()=> {
             LightRotate();
         });
     }

@@ -8,7 +8,7 @@ public class MonoBehaviourBase : MonoBehaviour
     /// </summary>
     protected void CSharpToJava(string p_method, params object[] p_objs)
     {
-        AndroidJavaClass proxy = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using (AndroidJavaClass proxy = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject p_activity = proxy.GetStatic<AndroidJavaObject>("currentActivity"))
         {
             p_activity.Call(p_method, p_objs);

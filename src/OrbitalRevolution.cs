@@ -7,7 +7,15 @@ public class OrbitalRevolution : MonoBehaviour {
     public float r_speed;
 	// Use this for initialization
 	void Start () {
-        aroundPoint = transform.parent;
+        // SetData may have run first: only what it left unset is filled in here.
+        if (aroundPoint == null)
+        {
+            aroundPoint = transform.parent;
+        }
+        if (r_speed != 0)
+        {
+            return;
+        }
         // Picks a random direction. Speed is in degrees per frame, so the orbit's angular speed
         // follows the frame rate.
         if (Random.Range(0, 100) > 50)

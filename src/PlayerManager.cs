@@ -79,9 +79,9 @@ public class PlayerManager : MonoBehaviour
             && (GameManager.instance.GetGameState() == GameState.gaming || GameManager.instance.GetGameState() == GameState.ready)
         ).Subscribe(_ =>
         {
-            // Reads touch 0 even for mouse events, so it assumes at least one active touch; taps
+            // Asks for touch 0's finger, or the mouse pointer (-1) when there is no touch; taps
             // that land on UI are ignored.
-            if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId)) return;
+            if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)) return;
 
             if (Input.GetMouseButtonDown(0))
             {
@@ -177,7 +177,7 @@ public class PlayerManager : MonoBehaviour
             {
                 if (Input.GetMouseButton(0))
                 {
-                    if (!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                    if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
                     {
                         power_count += Time.deltaTime;
                         // Holding adds 0.025 power every 0.12 seconds, so going from 0 to 1 takes

@@ -94,13 +94,13 @@ public class ShopPanel : MonoBehaviour {
 	void Update () {
         // A swipe start is recorded only while UIManager.isClick is set. Release compares
         // horizontal travel against the threshold.
-        if (UIManager.instance.isClick && Input.GetMouseButtonDown(0) && Input.GetTouch(0).phase == TouchPhase.Began)
+        if (UIManager.instance.isClick && Input.GetMouseButtonDown(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Began))
         {
             input_pos = Input.mousePosition;
         }
 
 
-        if (Input.GetMouseButtonUp(0) && Input.GetTouch(0).phase == TouchPhase.Ended)
+        if (Input.GetMouseButtonUp(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Ended))
         {
             // Dragging left moves to the next page, and dragging right moves to the previous one.
             if (input_pos.x-Input.mousePosition.x > silder_distance)
@@ -127,7 +127,7 @@ public class ShopPanel : MonoBehaviour {
         //当前页 i 滑向左页   i+1 滑向当前
         page_list[1 - i].localPosition = page_width;
         page_list[1 - i].gameObject.SetActive(true);
-        RefreshPage(1 - i);
+        RefreshPage((page_index + 1) % page_max);
         page_list[1 - i].DOLocalMove(Vector2.zero, 0.4f).OnComplete(()=> {
             isCanClick = true;
             page_list[i].gameObject.SetActive(false);
@@ -156,7 +156,7 @@ public class ShopPanel : MonoBehaviour {
         //当前页 滑向右页 
         page_list[1 - i].localPosition = -page_width;
         page_list[1 - i].gameObject.SetActive(true);
-        RefreshPage(1 - i);
+        RefreshPage((page_index + page_max - 1) % page_max);
         page_list[1 - i].DOLocalMove(Vector2.zero, 0.4f).OnComplete(() =>
         {
             isCanClick = true;
@@ -226,6 +226,10 @@ public class ShopPanel : MonoBehaviour {
                     {
                         item.skill.text = GameLanguage.GetWords(sdata.skill_content);
                     }
+                    else
+                    {
+                        item.skill.text = string.Empty;
+                    }
                     item.cost_icon.sprite = icon_dict[sdata.cost_icon];
                     item.chip.SetActive(sdata.is_clip == 1);
                     item.item_lock.SetActive(sdata.is_one == 1);
@@ -277,6 +281,11 @@ public class ShopPanel : MonoBehaviour {
                 
                 PlayerInfo.SaveCurrentBullet(data.sd_list[index].item_id);
                 shop_dict[panel+"_"+(index+1)].cost.text = GameLanguage.GetWords(44);
+                return;
+            }
+            // A one-time item that is owned is not sold again.
+            if (data.sd_list[index].is_one == 1)
+            {
                 return;
             }
         }
@@ -334,7 +343,7 @@ public class ShopPanel : MonoBehaviour {
                     }
                 }
                 shop_dict[panel + "_" + (index + 1)].cost.text = GameLanguage.GetWords(44);
-            }else
+            }else if (data.sd_list[index].is_one != 1)
             {
                 // For items that can be bought again, the fragment progress is refreshed after
                 // spending.

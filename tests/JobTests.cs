@@ -194,6 +194,12 @@ public class JobTests
         Assert.Equal("10103", World.Saved("100205"));
         Assert.Equal("active text=In use", World.Look(slot + "1/cost"));
         Assert.Equal("active text=Use", World.Look(slot + "3/cost"));
+
+        LoadConfigData._Config_ShopManager.GetList()[1].is_role = 0;
+        PlayerInfo.ChangeCurrentCoin(100);
+        World.Play("click " + slot + "2");
+        Assert.Equal(100, PlayerInfo.current_coin);
+        Assert.Equal("1", World.Saved("10104"));
     }
 
     [Fact]
@@ -204,6 +210,7 @@ public class JobTests
         Assert.Equal("active text=X 10", World.Look("UI/GetItemPanel/item/Text"));
         Assert.Equal("active text=Double", World.Look("UI/GetItemPanel/btn_double/Text"));
         World.Play("send UI/GetItemPanel OnPassDoubleClick", "wait 0.7");
+        Assert.Equal(-168, Player.Node("UI/GetItemPanel/item/light").eulerAngles.z, 0);
 
         Assert.Equal("active text=X 20", World.Look("UI/GetItemPanel/item/Text"));
         Assert.Equal("10", World.Saved("100204"));
@@ -213,10 +220,11 @@ public class JobTests
     [Fact]
     public void DollarRewardPaysAfterAVideoAndRestarts()
     {
-        World.Game();
+        World.Game("100209=" + (TimeTools.GetCurrentTimestamp(false) - 8 * 86400));
         Player.Node("UI").Find("GameGetDollar/bg/Image").localPosition = new Vector3(100, 200, 0);
         World.Play("send Game OpenDollar", "wait 0.5", "close UI/GameGetDollar", "open UI/GameGetDollar", "wait 0.5");
         Assert.Equal("1", World.Saved("100208"));
+        Assert.Equal("active text=0:00:00", World.Look("UI/GameGetDollar/dollar_bar/timer"));
         Assert.Equal(new Vector3(100, 200, 0), Player.Node("UI/GameGetDollar/dollar_bar/icon").position);
 
         GameManager.instance.dollar = 0.25f;
@@ -326,12 +334,13 @@ public class JobTests
         Transform spinner = new GameObject("spinner").AddComponent<SelfRotate>().transform;
         CoinSelfRotate coin = new GameObject("coin").AddComponent<CoinSelfRotate>();
         coin.speed = 50;
-        Transform centre = new GameObject("centre").transform;
-        OrbitalRevolution orbit = new GameObject("moon").AddComponent<OrbitalRevolution>();
-        orbit.transform.SetParent(centre);
         Engine.Frame();
         float spun = spinner.eulerAngles.y, turned = coin.transform.eulerAngles.y;
-        orbit.SetData(null, 2, 5);
+        Transform centre = new GameObject("centre").transform;
+        OrbitalRevolution orbit = new GameObject("moon").AddComponent<OrbitalRevolution>();
+        orbit.transform.SetParent(new GameObject("arm").transform);
+        orbit.transform.parent.position = new Vector3(5, 0, 0);
+        orbit.SetData(centre, 2, 5);
         orbit.SetData();
         Assert.Equal(new Vector3(0, 0, -5), orbit.transform.localPosition);
         World.Play("wait 0.75");
@@ -339,7 +348,7 @@ public class JobTests
         Assert.Equal(spun - 75, spinner.eulerAngles.y, 1);
         Assert.Equal(turned + 150, coin.transform.eulerAngles.y, 1);
         Assert.Equal(-5f, orbit.transform.position.x, 2);
-        Assert.Equal(0f, orbit.transform.position.z, 2);
+        Assert.Equal(-5f, orbit.transform.position.z, 2);
     }
 
     [Fact]

@@ -20,6 +20,17 @@ public class RuleTests
         World.Play("swipe 100 800", "wait 0.5");
         Assert.Equal("inactive", World.Look("UI/ShopPanel/item_bar/panel_1"));
         Assert.Equal("active text=300", World.Look("UI/ShopPanel/item_bar/panel_2/collection_1/cost"));
+
+        // Four pages: back from the first shows the last, and each turn shows its own page.
+        World.Game();
+        ShopPanel.shop_data_list.Add(new ShopData { sd_list = LoadConfigData._Config_ShopManager.GetList().GetRange(1, 1) });
+        ShopPanel.shop_data_list.Add(new ShopData { sd_list = LoadConfigData._Config_ShopManager.GetList().GetRange(3, 1) });
+        World.Play("open UI/ShopPanel", "wait 0.5", "swipe 100 800", "wait 0.5");
+        Assert.Equal("active text=50", World.Look("UI/ShopPanel/item_bar/panel_2/collection_1/cost"));
+        World.Play("send UI/ShopPanel PrevPage", "wait 0.5");
+        Assert.Equal("active text=100", World.Look("UI/ShopPanel/item_bar/panel_1/collection_1/cost"));
+        World.Play("send UI/ShopPanel NextPage", "wait 0.5");
+        Assert.Equal("active text=50", World.Look("UI/ShopPanel/item_bar/panel_2/collection_1/cost"));
     }
 
     [Fact]

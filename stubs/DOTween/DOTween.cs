@@ -17,7 +17,8 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast
+        Fast,
+        FastBeyond360
     }
 
     public class Tweener
@@ -165,10 +166,23 @@ namespace DG.Tweening
             return DOTween.To(t, () => t.localScale, v => t.localScale = v, new Vector3(end, 0, 0), duration, true, false, false);
         }
 
-        // Euler angles are turned linearly from the current to the given ones.
+        // Euler angles are turned linearly from the current to the given ones; Fast takes each
+        // angle's short way (never beyond 360), FastBeyond360 the whole way.
         public static Tweener DORotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return DOTween.To(t, () => t.eulerAngles, v => t.eulerAngles = v, end, duration);
+            Vector3 from = Vector3.zero, turn = Vector3.zero;
+            return DOTween.Add(t, duration, () =>
+            {
+                from = t.eulerAngles;
+                turn = end - from;
+                if (mode == RotateMode.Fast)
+                    turn = new Vector3(Short(turn.x), Short(turn.y), Short(turn.z));
+            }, k => t.eulerAngles = from + turn * k);
+        }
+
+        static float Short(float angle)
+        {
+            return angle - 360 * (float)Math.Round(angle / 360);
         }
 
         public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration, RotateMode mode = RotateMode.Fast)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's value types: Vector2, Vector3, Quaternion (kept as Euler
-// angles), Color, Rect and Random.
+// angles), Color, Rect, Random and Mathf.
 using System;
 
 namespace UnityEngine
@@ -131,6 +131,14 @@ namespace UnityEngine
         public static float Range(float min, float max)
         {
             return min + (float)random.NextDouble() * (max - min);
+        }
+    }
+
+    public static class Mathf
+    {
+        public static int Max(int a, int b)
+        {
+            return Math.Max(a, b);
         }
     }
 }

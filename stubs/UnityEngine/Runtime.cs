@@ -193,6 +193,8 @@ namespace UnityEngine
             return Engine.mouseHeld;
         }
 
+        public static int touchCount { get { return Engine.mouseDown || Engine.mouseHeld || Engine.mouseUp ? 1 : 0; } }
+
         public static Touch GetTouch(int index)
         {
             return new Touch { phase = Engine.mouseDown ? TouchPhase.Began : Engine.mouseUp ? TouchPhase.Ended : TouchPhase.Moved };
