@@ -9,7 +9,7 @@ public class SDKManager : MonoBehaviourBase {
 
     bool isBanner;
     public delegate void FCallback();
-    FCallback failed_success;
+    FCallback video_failed;
     public delegate void SCallback();
     SCallback video_success;
     string current_scene;
@@ -53,7 +53,7 @@ public class SDKManager : MonoBehaviourBase {
         // new request replaces any pending one.
         video_success = success;
         UIManager.instance.ad_loading.SetActive(true);
-        failed_success = failed;
+        video_failed = failed;
         CSharpToJava("CreateRewardVideo", scene);
     }
 
@@ -135,10 +135,10 @@ public class SDKManager : MonoBehaviourBase {
     {
         UIManager.instance.ad_loading.SetActive(false);
         video_success = null;
-        if (failed_success != null)
+        if (video_failed != null)
         {
-            failed_success();
-            failed_success = null;
+            video_failed();
+            video_failed = null;
         }
     }
 
