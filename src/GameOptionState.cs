@@ -8,5 +8,5 @@ public class GameOptionState  {
     public static GameState game_state;
     public static bool isAudio = true;
     public static bool isMusic = true;
-    public static bool isSnake = true;
+    public static bool isShake = true;
 }

@@ -444,12 +444,12 @@ public class PlayerManager : MonoBehaviour
         show_cube.gameObject.SetActive(false);
         GameObject go = ObjectPool.instance.CreateObject(PlayerInfo.current_bullet + string.Empty,
             new Vector3(transform.position.x, transform.position.y, transform.position.z + 1.8f), transform.rotation);
-        // PlayerSnake kills all transform tweens on the player, so it must not be called while a
+        // PlayerShake kills all transform tweens on the player, so it must not be called while a
         // move tween is running.
-        PlayerSnake();
+        PlayerShake();
         go.transform.localScale = cube_scale;
         go.transform.SetParent(GameManager.instance.bullets);
-        if (GameOptionState.isSnake)
+        if (GameOptionState.isShake)
         {
             GameManager.instance.android_tools.Shake(20);
         }
@@ -558,7 +558,7 @@ public class PlayerManager : MonoBehaviour
         go.transform.SetParent(this.transform);
         go.transform.localScale = new Vector3(0.68f, 0.68f, 0.68f);
         GameManager.instance.GameFail();
-        if (GameOptionState.isSnake)
+        if (GameOptionState.isShake)
         {
             GameManager.instance.android_tools.Shake(650);
         }
@@ -605,7 +605,7 @@ public class PlayerManager : MonoBehaviour
     /// </summary>
     private float orgin_z = -10;
 
-    public void PlayerSnake()
+    public void PlayerShake()
     {
         if(orgin_z == -10)
         {

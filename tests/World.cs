@@ -31,7 +31,7 @@ static class World
             else if (field.GetValue(null) != null && field.FieldType.GetConstructor(Type.EmptyTypes) != null)
                 field.SetValue(null, Activator.CreateInstance(field.FieldType));
         }
-        GameOptionState.isAudio = GameOptionState.isMusic = GameOptionState.isSnake = true;
+        GameOptionState.isAudio = GameOptionState.isMusic = GameOptionState.isShake = true;
         foreach (string pair in saved)
             PlayerPrefs.SetString(pair.Split('=')[0], pair.Split('=')[1]);
         Player.Setup();
