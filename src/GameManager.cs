@@ -367,7 +367,7 @@ public class GameManager : MonoBehaviour
         // Total cubes across all trays is the denominator for the progress bar.
         cube_count = Objs1List.Count + Objs2List.Count + Objs3List.Count;
 
-        CreatorBarrier(item);
+        CreateBarrier(item);
     }
 
     public void ChangeCube()
@@ -583,7 +583,7 @@ public class GameManager : MonoBehaviour
     private int award_coin_count;
 
 
-    private void CreatorBarrier(Config_Item item)
+    private void CreateBarrier(Config_Item item)
     {
         // Barriers, coins and the cash bonus appear only when this player flag is set.
         if (!PlayerInfo.isShootTeach)

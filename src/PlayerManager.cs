@@ -603,24 +603,24 @@ public class PlayerManager : MonoBehaviour
     /// Minus 10 marks the origin as not yet recorded; a player actually standing at z minus 10
     /// would record it again each time.
     /// </summary>
-    private float orgin_z = -10;
+    private float origin_z = -10;
 
     public void PlayerShake()
     {
-        if(orgin_z == -10)
+        if(origin_z == -10)
         {
-            orgin_z = transform.position.z;
+            origin_z = transform.position.z;
         }
 
         // The recoil moves z by up to 0.3 in either direction, then returns to the origin, each
         // leg taking 0.03 seconds.
-        float end_val = orgin_z + Random.Range(-0.3f, 0.3f);
+        float end_val = origin_z + Random.Range(-0.3f, 0.3f);
 
         transform.DOKill();
 
         transform.DOMoveZ(end_val, 0.03f).OnComplete(()=> 
         {
-            transform.DOMoveZ(orgin_z, 0.03f);
+            transform.DOMoveZ(origin_z, 0.03f);
         });
     }
 

@@ -15,7 +15,7 @@ public class ShopPanel : MonoBehaviour {
     List<Transform> page_list = new List<Transform>();
     Dictionary<string, ShopItem> shop_dict = new Dictionary<string, ShopItem>();
     Vector2 input_pos;//记录每一次touch按下的位置
-    float silder_distance;//滑动距离大于这个值，切换翻页
+    float slider_distance;//滑动距离大于这个值，切换翻页
     int page_index;
     int page_max;
     Vector2 page_width;
@@ -24,7 +24,7 @@ public class ShopPanel : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // Swipe threshold is 20% of screen width, for example 216 px on a 1080-wide screen.
-        silder_distance = Screen.width * 0.2f;
+        slider_distance = Screen.width * 0.2f;
         page_width = new Vector2(transform.Find("item_bar").GetComponent<RectTransform>().sizeDelta.x, 0);
         // One data page per ShopData entry. Navigation wraps from the last page to the first and
         // back.
@@ -37,9 +37,9 @@ public class ShopPanel : MonoBehaviour {
 
     void OnEnable()
     {
-        // silder_distance is set only in Start, so this refresh runs on re-enables only, after the
+        // slider_distance is set only in Start, so this refresh runs on re-enables only, after the
         // panels exist.
-        if(silder_distance > 0)
+        if(slider_distance > 0)
         {
             heart_text.text = PlayerInfo.GetItemCount(10102) + "";
             RefreshPage(page_index);
@@ -103,11 +103,11 @@ public class ShopPanel : MonoBehaviour {
         if (Input.GetMouseButtonUp(0) && (Input.touchCount == 0 || Input.GetTouch(0).phase == TouchPhase.Ended))
         {
             // Dragging left moves to the next page, and dragging right moves to the previous one.
-            if (input_pos.x-Input.mousePosition.x > silder_distance)
+            if (input_pos.x-Input.mousePosition.x > slider_distance)
             {
                 NextPage();
             }
-            else if (Input.mousePosition.x - input_pos.x > silder_distance)
+            else if (Input.mousePosition.x - input_pos.x > slider_distance)
             {
                 PrevPage();
             }

@@ -34,7 +34,7 @@ public class UIBase : MonoBehaviour
 		next.DOLocalMoveX(0, 0.28f);
 	}
 
-	public void BindButton(ref Button btn,Transform parent,string path,Callback onAnsy,Callback onComplete)
+	public void BindButton(ref Button btn,Transform parent,string path,Callback onAsync,Callback onComplete)
 	{
 		// A null path keeps the button already passed in by reference.
 		if(path != null)
@@ -55,9 +55,9 @@ public class UIBase : MonoBehaviour
                 });
             });
 
-			// onAnsy runs at once, before the 0.1-second bounce finishes.
-			if(onAnsy != null)
-				onAnsy();
+			// onAsync runs at once, before the 0.1-second bounce finishes.
+			if(onAsync != null)
+				onAsync();
         }).AddTo(this);
 	}
 }
