@@ -27,13 +27,13 @@ public class GetDollarPanel : MonoBehaviour {
     void Update() {
         // Seconds left = 604800 minus the seconds since create_time, and never below 0. For
         // example, 518399 left shows 143:59:59, and the hour field is not capped at 24.
-        int days = Mathf.Max(0, 7*24*3600-((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time ));
-        int hours = days / 3600;
-        int min = (days - hours * 3600) / 60;
+        int seconds = Mathf.Max(0, 7*24*3600-((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time ));
+        int hours = seconds / 3600;
+        int min = (seconds - hours * 3600) / 60;
         // The seconds field is the total mod 60. This works because 3600 and 60 are both multiples
         // of 60.
-        days = days % 60;
-        timer.text = hours + ":" + (min<10? "0"+min: min + "") + ":" + (days<10?"0"+days: days + "");
+        seconds = seconds % 60;
+        timer.text = hours + ":" + (min<10? "0"+min: min + "") + ":" + (seconds<10?"0"+seconds: seconds + "");
     }
 
     void OnEnable()
@@ -62,11 +62,11 @@ public class GetDollarPanel : MonoBehaviour {
     {
         dollar_1.text = "$" + PlayerInfo.dollar;
         dollar_2.text = "$" + PlayerInfo.dollar;
-        int days = Mathf.Max(0, 7 * 24 * 3600 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time));
-        int hours = days / 3600;
-        int min = (days - hours * 3600) / 60;
-        days = days % 60;
-        timer.text = hours + ":" + (min < 10 ? "0" + min : min + "") + ":" + (days < 10 ? "0" + days : days + "");
+        int seconds = Mathf.Max(0, 7 * 24 * 3600 - ((int)TimeTools.GetCurrentTimestamp(false) - PlayerInfo.create_time));
+        int hours = seconds / 3600;
+        int min = (seconds - hours * 3600) / 60;
+        seconds = seconds % 60;
+        timer.text = hours + ":" + (min < 10 ? "0" + min : min + "") + ":" + (seconds < 10 ? "0" + seconds : seconds + "");
     }
 
     public void ClosePanel()

@@ -116,17 +116,17 @@ public class MediaManager : MonoBehaviour
         }
     }
 
-    public Transform ShowParticle(string path,Vector3 trans)
+    public Transform ShowParticle(string path,Vector3 pos)
     {
         Transform effect = Instantiate(Resources.Load("Effect/" + path) as GameObject).transform;
-        effect.transform.position = trans;
-        ParticleSystem[] shoot_effect = effect.GetComponentsInChildren<ParticleSystem>();
+        effect.transform.position = pos;
+        ParticleSystem[] particles = effect.GetComponentsInChildren<ParticleSystem>();
         // Polls every frame and destroys the effect once all its particle systems have stopped;
         // the subscription ends with the effect object.
         Observable.EveryUpdate().Subscribe(_ =>
         {
             bool flag = true;
-            foreach(ParticleSystem ps in shoot_effect)
+            foreach(ParticleSystem ps in particles)
             {
                 if (!ps.isStopped)
                 {
@@ -141,23 +141,23 @@ public class MediaManager : MonoBehaviour
         return effect;
     }
 
-    public void ShowPoolParticle(string key,Vector3 trans)
+    public void ShowPoolParticle(string key,Vector3 pos)
     {
-        GameObject effect = ObjectPool.instance.CreateObject(key, trans, transform.rotation);
+        GameObject effect = ObjectPool.instance.CreateObject(key, pos, transform.rotation);
         effect.GetComponent<ParticleSystem>().Play();
         // Moving to the same position acts as a 2 s timer before the object returns to the pool.
-        effect.transform.DOMove(trans, 2).OnComplete(()=>
+        effect.transform.DOMove(pos, 2).OnComplete(()=>
         {
             ObjectPool.instance.ReturnObject(effect);
         });
     }
 
-    public void ShowShootParticle(Vector3 trans)
+    public void ShowShootParticle(Vector3 pos)
     {
         GameObject effect = Instantiate(shoot_particle, transform);
-        effect.transform.position = trans;
+        effect.transform.position = pos;
         // Moving to the same position acts as a 1.5 s timer before the effect is destroyed.
-        effect.transform.DOMove(trans, 1.5f).OnComplete(()=>
+        effect.transform.DOMove(pos, 1.5f).OnComplete(()=>
         {
             Destroy(effect);
         });
