@@ -73,8 +73,7 @@ public class PlayerManager : MonoBehaviour
         }
 
         //点击事件
-        Observable.Where<long>(
-            Observable.EveryUpdate(),
+        Observable.EveryUpdate().Where(
             _ => (Input.GetMouseButtonDown(0) || Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
             && (GameManager.instance.GetGameState() == GameState.gaming || GameManager.instance.GetGameState() == GameState.ready)
         ).Subscribe(_ =>
@@ -136,8 +135,7 @@ public class PlayerManager : MonoBehaviour
             }
         }).AddTo(this);
 
-        Observable.Where<long>(
-            Observable.EveryUpdate(),
+        Observable.EveryUpdate().Where(
             _ => GameManager.instance.GetGameState() == GameState.part_finished
         ).Subscribe(_ =>
         {
@@ -146,8 +144,7 @@ public class PlayerManager : MonoBehaviour
             Camera.main.transform.position = new Vector3(transform.position.x, Camera.main.transform.position.y, Camera.main.transform.position.z);
         }).AddTo(this);
 
-        Observable.Where<long>(
-        Observable.EveryUpdate(),
+        Observable.EveryUpdate().Where(
         _ => GameManager.instance.GetGameState() == GameState.gaming
         ).Subscribe(_ =>
         {
