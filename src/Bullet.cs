@@ -66,9 +66,7 @@ public class Bullet : MonoBehaviour
 	public Vector3 PointVec2ToVec3(Vector2 vec2,float z)
 	{
 		Vector3 vec3 = new Vector3(vec2.x / Screen.width,vec2.y / Screen.height, z);
-        Vector3 vec3_world = Camera.main.ViewportToWorldPoint(new Vector3(vec3.x,vec3.y, vec3.z));
-
-		return vec3_world;
+		return Camera.main.ViewportToWorldPoint(vec3);
 	}
 
 }

@@ -215,8 +215,7 @@ public class GameManager : MonoBehaviour
     {
         var point = new Vector3(vec2.x / Screen.width, vec2.y / Screen.height, z);
         //坐标转换
-        Vector3 p = Camera.main.ViewportToWorldPoint(new Vector3(point.x, point.y, point.z));
-        return p;
+        return Camera.main.ViewportToWorldPoint(point);
     }
 
     /// <summary>

@@ -107,8 +107,7 @@ public class XLine : MonoBehaviour
     {
         // Pixels become 0..1 viewport values, e.g. (540,960) on a 1080x1920 screen gives
         // (0.5,0.5), placed z units from the camera.
-        Vector3 vec31 = new Vector3(vec2.x / Screen.width, vec2.y / Screen.height,z);
-        Vector3 vec32 = Camera.main.ViewportToWorldPoint(new Vector3(vec31.x, vec31.y, vec31.z));
-        return vec32;
+        Vector3 vec3 = new Vector3(vec2.x / Screen.width, vec2.y / Screen.height,z);
+        return Camera.main.ViewportToWorldPoint(vec3);
     }
 }
